@@ -74,7 +74,7 @@ public static unsafe class VirtualGamePad
 
 /// <summary>
 /// Run by the runtime before the game's Main: types each line of standard input as a button
-/// press, held for 250 ms so that Level select's 200 ms poll sees it.
+/// press, held for 220 ms so that Level select's 200 ms poll sees it.
 /// </summary>
 internal class StartupHook
 {
@@ -91,7 +91,7 @@ internal class StartupHook
                 try
                 {
                     VirtualGamePad.Press(line.Trim());
-                    Thread.Sleep(250);
+                    Thread.Sleep(220);
                     VirtualGamePad.Release(line.Trim());
                 }
                 catch (ArgumentException e)
