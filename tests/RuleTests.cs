@@ -98,18 +98,20 @@ public class RuleTests
     public void LevelSelect_StaysPut_AtBothEnds()
     {
         using var run = new GameRun();
-        run.Game.GameFull = true;
         run.Enter(State.LevelSelect);
         run.Press("Left");
         run.Press("A");
+        Assert.Equal(State.Questions, run.Game.GameState);
         Assert.Equal(0, run.Game.CurrentLevel);
 
+        // Past the last level (4) and one back gives level 3, which the trial can start.
         run.Enter(State.LevelSelect);
-        for (int n = 0; n < run.Game.GameLevelData.Count; n++)
+        for (int n = 0; n <= run.Game.GameLevelData.Count; n++)
             run.Press("Right");
+        run.Press("Left");
         run.Press("A");
         Assert.Equal(State.Questions, run.Game.GameState);
-        Assert.Equal(run.Game.GameLevelData.Count - 1, run.Game.CurrentLevel);
+        Assert.Equal(run.Game.GameLevelData.Count - 2, run.Game.CurrentLevel);
     }
 
     [Fact]
