@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Xna.Framework;
 using TriviaGame;
 using Xunit;
 
@@ -6,35 +7,40 @@ using Xunit;
 
 /// <summary>
 /// One TrivGame made as Program makes it, ticked frame by frame, with the gamepad stand-in
-/// attached as pad One.
+/// attached as pad One. Time is counted in the game's own updates, which a slow frame can run
+/// several of.
 /// </summary>
 sealed class GameRun : IDisposable
 {
     public readonly TrivGame Game = new TrivGame();
     public bool Exited;
+    readonly UpdateCounter updates;
 
     public GameRun()
     {
         Game.Exiting += (sender, args) => Exited = true;
+        updates = new UpdateCounter(Game);
+        Game.Components.Add(updates);
         VirtualGamePad.Attach();
         Game.RunOneFrame();
     }
 
     public void Frames(int count)
     {
-        for (int i = 0; i < count && !Exited; i++)
+        int until = updates.Count + count;
+        while (updates.Count < until && !Exited)
             Game.RunOneFrame();
     }
 
     /// <summary>
-    /// Holds the button for 12 frames, which Level select's 200 ms poll sees exactly once, lets
+    /// Holds the button for exactly 12 updates, which Level select's 200 ms poll sees once, lets
     /// it go, then runs the frames after.
     /// </summary>
     public void Press(string button, int framesAfter = 1)
     {
         VirtualGamePad.Press(button);
+        updates.ReleaseAt(updates.Count + 12, button);
         Frames(12);
-        VirtualGamePad.Release(button);
         Frames(framesAfter);
     }
 
@@ -60,5 +66,32 @@ sealed class GameRun : IDisposable
     public void Dispose()
     {
         Game.Dispose();
+    }
+
+    /// <summary>
+    /// Counts the game's updates; it runs after the screen's, and lets a held button go there.
+    /// </summary>
+    sealed class UpdateCounter : GameComponent
+    {
+        public int Count;
+        int releaseAt = -1;
+        string button;
+
+        public UpdateCounter(Game game)
+            : base(game)
+        {
+        }
+
+        public void ReleaseAt(int count, string button)
+        {
+            releaseAt = count;
+            this.button = button;
+        }
+
+        public override void Update(GameTime gameTime)
+        {
+            if (++Count == releaseAt)
+                VirtualGamePad.Release(button);
+        }
     }
 }
