@@ -19,7 +19,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public class GamerPrivileges
     {
-        public bool AllowPurchaseContent { get; internal set; }
+        public bool AllowPurchaseContent { get; }
     }
 
     public class SignedInGamerCollection : ReadOnlyCollection<SignedInGamer>
