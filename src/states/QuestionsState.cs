@@ -203,7 +203,7 @@ namespace TriviaGame.states
             // A score of 0 shows no floating "+0".
             if (floatingNumberAlpha > 0 && lastPoints != 0)
             {
-                SpriteBatch.DrawString(Game.Content.Load<SpriteFont>("fonts\\Subtitle"), "+" + lastPoints, new Vector2(805, floatingNumberY),
+                SpriteBatch.DrawString(Game.Content.Load<SpriteFont>("fonts\\Subtitle"), lastPoints.ToString("+0;-0"), new Vector2(805, floatingNumberY),
                     Color.White * floatingNumberAlpha);
             }
         }
