@@ -161,8 +161,8 @@ namespace TriviaGame.states
 
                 // Random target scale for each cloud: 0.5 plus Next(5)/10 gives one of 0.5, 0.6,
                 // 0.7, 0.8 or 0.9.
-                bCloudRandomScale[c] = (float)(0.5f + random.Next(5) / 10f);
-                aCloudRandomScale[c] = (float)(0.5f + random.Next(5) / 10f); 
+                bCloudRandomScale[c] = 0.5f + random.Next(5) / 10f;
+                aCloudRandomScale[c] = 0.5f + random.Next(5) / 10f; 
                 c++;
 
             }
@@ -345,12 +345,12 @@ namespace TriviaGame.states
                         if (c == 3)
                         {
                             aCloudMove[0] = true;
-                            aCloudRandomScale[0] = (float)(0.5f + random.Next(5) / 10f);
+                            aCloudRandomScale[0] = 0.5f + random.Next(5) / 10f;
                         }
                         else
                         {
                             aCloudMove[c + 1] = true;
-                            aCloudRandomScale[c + 1] = (float)(0.5f + random.Next(5) / 10f);
+                            aCloudRandomScale[c + 1] = 0.5f + random.Next(5) / 10f;
                         }
                         // Wind is shared by both cloud chains, so a reset in either one changes
                         // the drift of every cloud on screen.
@@ -388,12 +388,12 @@ namespace TriviaGame.states
                         if (c == 3)
                         {
                             bCloudMove[0] = true;
-                            bCloudRandomScale[0] = (float)(0.5f + random.Next(5) / 10f);
+                            bCloudRandomScale[0] = 0.5f + random.Next(5) / 10f;
                         }
                         else
                         {
                             bCloudMove[c + 1] = true;
-                            bCloudRandomScale[c + 1] = (float)(0.5f + random.Next(5) / 10f);
+                            bCloudRandomScale[c + 1] = 0.5f + random.Next(5) / 10f;
                         }
                         wind = 5 - random.Next(10);
                     }
@@ -563,7 +563,7 @@ namespace TriviaGame.states
                     GamePadState gamePadState = GamePad.GetState(i);
                     if(gamePadState.IsConnected)
                     {
-                        if(gamePadState.IsButtonDown(Microsoft.Xna.Framework.Input.Buttons.A)||gamePadState.IsButtonDown(Buttons.Start))
+                        if(gamePadState.IsButtonDown(Buttons.A)||gamePadState.IsButtonDown(Buttons.Start))
                         {
                             skipWasEntered = true;
                             Game.PlaySound("button-press");
@@ -650,9 +650,9 @@ namespace TriviaGame.states
             SpriteBatch.DrawString(font,"Exit",new Vector2(250,Game.Resolution.Y-100),Color.DarkRed);
             // The light values are 0 or 1, so each circuit layer is either hidden or fully shown,
             // never half lit.
-            SpriteBatch.Draw(circGreenTx, bodyPos + new Vector2(184, 260), Color.White*(float)greenAlpha);
-            SpriteBatch.Draw(circRedTx, bodyPos + new Vector2(184, 260), Color.White*(float)redAlpha);
-            SpriteBatch.Draw(circYellowTx, bodyPos + new Vector2(184, 260), Color.White*(float)yellowAlpha);
+            SpriteBatch.Draw(circGreenTx, bodyPos + new Vector2(184, 260), Color.White*greenAlpha);
+            SpriteBatch.Draw(circRedTx, bodyPos + new Vector2(184, 260), Color.White*redAlpha);
+            SpriteBatch.Draw(circYellowTx, bodyPos + new Vector2(184, 260), Color.White*yellowAlpha);
             SpriteBatch.Draw(coverTx, bodyPos + new Vector2(182, 281), Color.White);
 
             c = 0;
