@@ -163,15 +163,15 @@ namespace TriviaGame.states {
 			if (gameTime.TotalGameTime.TotalMilliseconds - lastInput >= 200) {
 				for (PlayerIndex p = PlayerIndex.One; p <= PlayerIndex.Four; p++) {
 
-					GamePadState gdState = GamePad.GetState(p);
-					if (gdState.IsConnected) {
+					GamePadState gamePadState = GamePad.GetState(p);
+					if (gamePadState.IsConnected) {
 						// Any stick deflection counts, so even slight drift moves the selection.
-						if (gdState.DPad.Left == ButtonState.Pressed || gdState.ThumbSticks.Left.X < 0) {
+						if (gamePadState.DPad.Left == ButtonState.Pressed || gamePadState.ThumbSticks.Left.X < 0) {
 							currentLevel--;
 							dialogOnScreen = false;
 							CheckFullGame();
 						}
-						if (gdState.DPad.Right == ButtonState.Pressed || gdState.ThumbSticks.Left.X > 0) {
+						if (gamePadState.DPad.Right == ButtonState.Pressed || gamePadState.ThumbSticks.Left.X > 0) {
 							currentLevel++;
 							dialogOnScreen = false;
 							if (!Game.GameFull) {
@@ -185,7 +185,7 @@ namespace TriviaGame.states {
 							}
 						}
 
-						if (gdState.IsButtonDown(Buttons.B)) {
+						if (gamePadState.IsButtonDown(Buttons.B)) {
 							// Acts only on a fresh press; clearing aDown/yDown lets those buttons
 							// act on their next press.
 							if (!bDown[(int)p]) {
@@ -202,7 +202,7 @@ namespace TriviaGame.states {
 
 							}
 							bDown[(int)p] = true;
-						} else if (gdState.IsButtonDown(Buttons.A)) {
+						} else if (gamePadState.IsButtonDown(Buttons.A)) {
 							// Locked level: a purchase-capable signed-in player gets the
 							// Marketplace; anyone else gets the on-screen message with
 							// trialExpired set.
@@ -256,7 +256,7 @@ namespace TriviaGame.states {
 								}
 								aDown[(int)p] = true;
 							}
-						} else if (gdState.IsButtonDown(Buttons.Y) && !Game.GameFull) {
+						} else if (gamePadState.IsButtonDown(Buttons.Y) && !Game.GameFull) {
 							if (!yDown[(int)p]) {
 								aDown[(int)p] = false;
 								bDown[(int)p] = false;
@@ -534,7 +534,7 @@ namespace TriviaGame.states {
 				titlePos.X = styleRect.X + styleRect.Width / 2 - instrucFont.MeasureString(levelTitle).X / 2;
 				// Title sits directly under the card and the subtitle 35 px below it; each string
 				// is drawn twice, a black copy offset by 4 px as a shadow.
-				titlePos.Y = (int)styleRect.Bottom;
+				titlePos.Y = styleRect.Bottom;
 
 				SpriteBatch.DrawString(instrucFont, levelTitle,
 										titlePos + new Vector2(4, 4), Color.Black * textAlpha);
@@ -544,7 +544,7 @@ namespace TriviaGame.states {
 				string subTitle = Game.GameLevelData[n].SubTitle;
 				Vector2 subTitlePos = new Vector2();
 				subTitlePos.X = styleRect.X + styleRect.Width / 2 - instrucFontSmall.MeasureString(subTitle).X / 2;
-				subTitlePos.Y = (int)styleRect.Bottom + 35;
+				subTitlePos.Y = styleRect.Bottom + 35;
 
 				SpriteBatch.DrawString(instrucFontSmall, subTitle,
 									subTitlePos + new Vector2(4, 4), Color.Black * textAlpha);

@@ -100,39 +100,39 @@ namespace TriviaGame.states
             int glowH = 88;
 
             // The order X, Y, A must match the indices that Update passes to SelectAnswer.
-            char[] n = new char[] { 'X', 'Y', 'A' };
+            char[] letters = new char[] { 'X', 'Y', 'A' };
 
             for (int i = 0; i < CurrentLevel.Questions[QuestionShuffleIndexes[CurrentQuestion]].PossibleAnswers.Length; i++)
             {
                 StringBuilder wrappedText = TextWrap.WrapText(CurrentLevel.Questions[QuestionShuffleIndexes[CurrentQuestion]].PossibleAnswers[i].AnswerText, width - 10, Game.Content.Load<SpriteFont>("fonts\\Answers"));
 
                 Rectangle r = new Rectangle(
-                    (int)((395) + (((width + 15) * i))),
+                    395 + (width + 15) * i,
                     Game.Resolution.Y - (200 + height),
                     width,
                     height
                 );
 
                 Rectangle rGlow = new Rectangle(
-                    (int)((445) + ((glowW + 30) * i + 84 * i)),
+                    445 + (glowW + 30) * i + 84 * i,
                     Game.Resolution.Y - (210 + glowH),
                     glowW,
                     glowH
                     );
 
                 SpriteBatch.Draw(
-                    Game.Content.Load<Texture2D>("textures\\button_" + n[i].ToString().ToLower()),
+                    Game.Content.Load<Texture2D>("textures\\button_" + letters[i].ToString().ToLower()),
                     r,
                     currentFlashing == i ? Color.White * flashingAlpha : Color.White
                 );
 
                 SpriteBatch.Draw(
-                    Game.Content.Load<Texture2D>("textures\\buttons\\buttonGlow_" + n[i].ToString().ToUpper()),
+                    Game.Content.Load<Texture2D>("textures\\buttons\\buttonGlow_" + letters[i].ToString().ToUpper()),
                     rGlow,
                     currentFlashing == i ? Color.White*flashingAlpha : Color.White
                 );
 
-                SpriteBatch.Draw(Game.Content.Load<Texture2D>("textures\\buttons\\buttonOn_" + n[i].ToString().ToUpper()), rGlow, Color.White);
+                SpriteBatch.Draw(Game.Content.Load<Texture2D>("textures\\buttons\\buttonOn_" + letters[i].ToString().ToUpper()), rGlow, Color.White);
 
                 SpriteBatch.DrawString(
                     Game.Content.Load<SpriteFont>("fonts\\Answers"),
@@ -186,12 +186,12 @@ namespace TriviaGame.states
 
         private void DrawQuestionOrder()
         {
-            int stuff = 200;
+            int x = 200;
             for (int i = 0; i < QuestionShuffleIndexes.Length; i++)
             {
                 SpriteBatch.DrawString(Game.Content.Load<SpriteFont>("fonts\\Subtitle"), QuestionShuffleIndexes[i].ToString(),
-                    new Vector2(stuff, 30), Color.White);
-                stuff += 50;
+                    new Vector2(x, 30), Color.White);
+                x += 50;
             }
         }
 
