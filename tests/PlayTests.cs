@@ -4,9 +4,9 @@ using Xunit;
 using State = TriviaGame.TrivGame.GameStateEnum;
 
 /// <summary>
-/// One test for each job of the game, driven with the gamepad stand-in.
+/// The game played screen by screen, driven with the gamepad stand-in.
 /// </summary>
-public class JobTests
+public class PlayTests
 {
     [Fact]
     public void Start_OpensOnTheIntro_AndEveryScreenDraws()
