@@ -278,12 +278,12 @@ namespace TriviaGame.states
                         alpha[c] = MathHelper.Clamp(alpha[c], 0f, 1f);
                     }
                     // Items fall 2 pixels per frame until y reaches 475, then ride the belt at the
-                    // same 0.6299 speed as beltSpeed until x reaches 450.
+                    // speed of beltSpeed until x reaches 450.
                     if (aPosition[c].Y < 475)
                         aPosition[c].Y += 2;
                     else if (aPosition[c].X < 450)
                     {
-                        aPosition[c].X += 0.6299f;
+                        aPosition[c].X += beltSpeed.X;
                         // The next item is started once this one reaches the belt. Item 3 starts
                         // item 0 again, which makes the chain a loop.
                         if (c == 3)
@@ -309,7 +309,7 @@ namespace TriviaGame.states
                     // and waits for the next handoff.
                     if (bPosition[c].X < Game.Resolution.X)
                     {
-                        bPosition[c].X += 0.6299f;
+                        bPosition[c].X += beltSpeed.X;
                     }
                     else
                     {
